@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace FxProNS
+{
+    [System.Serializable]
+    public class BloomHelperParams
+    {
+        public EffectsQuality Quality;
+
+        public Color BloomTint = Color.white;
+
+        /// <summary>
+        /// Range limits only the Inspector slider. Values set from script are not clamped.
+        /// </summary>
+        [Range(0f, 0.99f)]
+        public float BloomThreshold = 0.8f;
+
+        [Range(0f, 3f)]
+        public float BloomIntensity = 1.5f;
+
+        [Range(0.01f, 3f)]
+        public float BloomSoftness = 0.5f;
+    }
+}
