@@ -202,14 +202,12 @@ public class NPCManager : MonoBehaviour
                 // the list throws here.
                 if (diff < find && GetAttackersCount(TargetAI) <= j) {
                     if (TargetAI != null) {
-                        find = diff;
-
-                        // A sword-armed attacker stops scanning this pass at a Dragon-era target,
-                        // without assigning it; find is still lowered, so farther targets are no
-                        // longer picked this pass.
-                        if(Targets_POI[i].AI.Era == NPCEra.Dragon && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == WeaponTypes.Sword) {
-                            break;
+                        // A melee attacker skips a Dragon-era target before find is lowered, so a
+                        // farther target can still be picked.
+                        if(Targets_POI[i].AI.Era == NPCEra.Dragon && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.MELEE) {
+                            continue;
                         }
+                        find = diff;
 
                         Attacker_Ref = Targets_POI[i].AITransform;
                         Attacker_NPC.TargetAI_B = TargetAI;
