@@ -69,7 +69,8 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Frame();
         }
 
-        public static void Frame()
+        /// <summary>One frame; the host's input (the EventSystem's part) runs after physics, before Update.</summary>
+        public static void Frame(Action input = null)
         {
             FrameCount++;
             Time.deltaTime = FrameTime * Time.timeScale;
@@ -84,6 +85,7 @@ namespace UnityEngine
                 }
             }
             Physics.Step(Time.deltaTime);
+            if (input != null) input();
             foreach (MonoBehaviour mb in All<MonoBehaviour>())
             {
                 if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Send(mb, "Update", null);

@@ -131,6 +131,11 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)(object)c).ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             if (!activeInHierarchy) return default(T);

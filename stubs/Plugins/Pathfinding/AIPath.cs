@@ -32,6 +32,9 @@ namespace Pathfinding
         public float speed = 3;
         public float rotationSpeed = 360;
 
+        // The agent stops this far from the end of its path.
+        private const float EndReachedDistance = 0.2f;
+
         private Seeker seeker;
 
         void Awake()
@@ -46,9 +49,9 @@ namespace Pathfinding
             if (!canMove || seeker.path.Count == 0) return;
             Vector3 end = seeker.path[seeker.path.Count - 1];
             Vector3 direction = new Vector3(end.x - transform.position.x, 0, end.z - transform.position.z);
-            if (direction.sqrMagnitude < 0.0001f) return;
+            if (direction.magnitude <= EndReachedDistance) return;
             transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(direction), rotationSpeed * Time.deltaTime);
-            float step = Mathf.Clamp(speed * Time.deltaTime, 0, direction.magnitude);
+            float step = Mathf.Clamp(speed * Time.deltaTime, 0, direction.magnitude - EndReachedDistance);
             transform.position += direction.normalized * step;
         }
     }
