@@ -50,7 +50,7 @@ private int c;
              }
             }
 		}
-
+		Container.SetListener();
 	}
   
 }

@@ -98,7 +98,7 @@ public class NPCBehaviour : MonoBehaviour
 			Health = GameMeta.GetCharacterMeta(CharacterId, UpgradeId).CharacterAttributes.Health;
 			Damage = GameMeta.GetCharacterMeta(CharacterId, UpgradeId).CharacterAttributes.Damage;
 			//Movement Speed
-					GetComponent<NPCMovement>().MoveSpeed = GameMeta.GetCharacterMeta(CharacterId, UpgradeId).CharacterAttributes.Damage;
+					GetComponent<NPCMovement>().MoveSpeed = GameMeta.GetCharacterMeta(CharacterId, UpgradeId).CharacterAttributes.Speed;
 		
 			//Deactivate Levels that not player's GameObject
 			for (int i = 0; i < Levels.Length; i++)
@@ -133,6 +133,8 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	public void InitializeNPCBehaviour()
 	{
+		LevelInstantiate();
+
 		//Initiate list
 		skin_mesh = new List<SkinnedMeshRenderer>();
 		mesh_renderer = new List<MeshRenderer>();

@@ -55,9 +55,9 @@ public class ProjectileBullet : MonoBehaviour
     void ActivateExplosion()
     {
         Vector3 explosionPos = Self.position;
-        // LayerIndex is passed as a layer mask here, while OnTriggerEnter compares it as a layer
-        // number.
-        Collider[] colliders = Physics.OverlapSphere(explosionPos, ExplosionRadius, LayerIndex);
+        // LayerIndex is a layer number, as OnTriggerEnter compares it, so the mask is that layer's
+        // bit.
+        Collider[] colliders = Physics.OverlapSphere(explosionPos, ExplosionRadius, 1 << LayerIndex);
 
         for (int i = 0; i < colliders.Length; i++)
         {

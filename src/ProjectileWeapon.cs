@@ -21,14 +21,14 @@ public class ProjectileWeapon : MonoBehaviour
         TempBullet.BulletDamage = WeaponDamage;
         TempBullet.CollisionMask = CollisionMask;
 
-        // Non-explosive bullets get a fixed layer per team name (8 for TeamA, 9 for TeamB); other
+        // Non-explosive bullets get a fixed layer per team name (10 for TeamA, 11 for TeamB); other
         // names leave the bullet's previous LayerIndex in place.
         if (!TempBullet.isExplosive) {
             if (CollisionMask == "TeamA") {
-                TempBullet.LayerIndex = 8;
+                TempBullet.LayerIndex = 10;
             }
             else if(CollisionMask == "TeamB") {
-                TempBullet.LayerIndex = 9;
+                TempBullet.LayerIndex = 11;
             }
         }
         else {
