@@ -48,6 +48,13 @@ public abstract class Play : IDisposable
         return output.ToString();
     }
 
+    /// <summary>Plays frames until the condition holds, for at most that many seconds of frames.</summary>
+    protected static bool Until(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++) Engine.Frame();
+        return condition();
+    }
+
     protected static GameObject Find(string name, int k = 1)
     {
         return Engine.Objects.Where(o => o.name == name && o.activeInHierarchy).ElementAt(k - 1);
