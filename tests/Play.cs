@@ -26,10 +26,10 @@ public abstract class Play : IDisposable
 
     public void Dispose()
     {
-        Directory.Delete(folder, true);
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
     }
 
-    protected string SaveFile { get { return Path.Combine(folder, "SaveData.json"); } }
+    protected string SaveFile { get { return Path.Combine(Application.persistentDataPath, "SaveData.json"); } }
 
     /// <summary>Runs the commands and returns what they printed.</summary>
     protected static string Run(params string[] commands)
