@@ -176,6 +176,7 @@ public static class Scenes
         go.GetComponent<BoxCollider>().center = go.GetComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
         go.GetComponent<BoxCollider>().size = new Vector3(1, 2, 1);
         go.GetComponent<CapsuleCollider>().isTrigger = true;
+        npc.CharacterId = id;
         npc.Health = stats.Health;
         npc.Damage = stats.Damage;
         npc.MinAttackDelay = 0.5f;
@@ -253,6 +254,7 @@ public static class Scenes
         camera.AddComponent<Camera>();
         CameraMovement move = camera.AddComponent<CameraMovement>();
         move.enabled = false;
+        move.shakeDuration = 1;
         move.StartPos = Obj("CameraStart", null, 0, 25, -25).transform;
         move.StartPos.rotation = Quaternion.Euler(40, 0, 0);
         move.xMinLimit = -50; move.xMaxLimit = 50; move.yMinLimit = 5; move.yMaxLimit = 60; move.zMinLimit = -60; move.zMaxLimit = 60;

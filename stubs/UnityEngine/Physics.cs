@@ -12,22 +12,30 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1;
         public bool useGravity = true;
-        public bool isKinematic;
+        [SerializeField] bool kinematic;
+
+        /// <summary>A kinematic body has no velocity: setting it stops the body.</summary>
+        public bool isKinematic
+        {
+            get { return kinematic; }
+            set { kinematic = value; if (value) velocity = angularVelocity = Vector3.zero; }
+        }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
+        /// <summary>A force acts for one physics step, whatever the time scale.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
             {
-                case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
+                case ForceMode.Force: velocity += force / mass * Engine.FrameTime; break;
+                case ForceMode.Acceleration: velocity += force * Engine.FrameTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
                 default: velocity += force; break;
             }
         }
 
-        public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += mode == ForceMode.Impulse ? torque / mass : torque * Time.deltaTime; }
+        public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += mode == ForceMode.Impulse ? torque / mass : torque * Engine.FrameTime; }
     }
 
     public class ConstantForce : Component
