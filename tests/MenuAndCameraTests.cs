@@ -33,7 +33,7 @@ public class MenuAndCameraTests : Play
         Assert.Equal(new[] { true, false }, Panels());
 
         NPCManager manager = NPCManager.Instance;
-        for (int i = 0; i < 120 && manager.TeamACount > 0 && manager.TeamBCount > 0; i++) Run("wait 0.5");
+        Until(() => manager.TeamACount == 0 || manager.TeamBCount == 0, 60);
         Assert.Equal(0, System.Math.Min(manager.TeamACount, manager.TeamBCount));
         int dead = Engine.Objects.Count(o => o.name.EndsWith("(DEAD)"));
         Assert.InRange(dead, 3, 6);

@@ -78,7 +78,7 @@ namespace UnityEngine
             Time.time = (float)clock;
             foreach (MonoBehaviour mb in All<MonoBehaviour>())
             {
-                if (!mb.started && mb.awoken && mb.enabled && !mb.destroyed)
+                if (!mb.started && mb.awoken && mb.enabled)
                 {
                     mb.started = true;
                     Send(mb, "Start", null);
@@ -88,7 +88,7 @@ namespace UnityEngine
             if (input != null) input();
             foreach (MonoBehaviour mb in All<MonoBehaviour>())
             {
-                if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Send(mb, "Update", null);
+                if (mb.started && mb.enabled) Send(mb, "Update", null);
             }
             foreach (Coroutine c in coroutines.ToArray())
             {
@@ -110,10 +110,10 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message by reflection on any access level; an exception is printed and play goes on.</summary>
-        internal static bool Send(MonoBehaviour mb, string name, object value)
+        internal static void Send(MonoBehaviour mb, string name, object value)
         {
             MethodInfo method = FindMethod(mb.GetType(), name);
-            if (method == null) return false;
+            if (method == null) return;
             ParameterInfo[] parameters = method.GetParameters();
             object[] args = parameters.Length == 0 ? null : new object[] { value };
             try
@@ -125,7 +125,6 @@ namespace UnityEngine
             {
                 Print(e.InnerException);
             }
-            return true;
         }
 
         public static void Print(Exception e)
