@@ -22,9 +22,9 @@ public static class Host
                     Engine.Frame();
                     break;
                 case "press":
-                    int k;
+                    int k = 0;
                     bool counted = words.Length > 2 && int.TryParse(words[words.Length - 1], out k);
-                    GameObject pressed = Find(string.Join(" ", words, 1, words.Length - (counted ? 2 : 1)), counted ? int.Parse(words[words.Length - 1]) : 1, true);
+                    GameObject pressed = Find(string.Join(" ", words, 1, words.Length - (counted ? 2 : 1)), counted ? k : 1, true);
                     Engine.Frame(() =>
                     {
                         EventSystem.current.SetSelectedGameObject(pressed);
@@ -101,7 +101,7 @@ public static class Host
 
     static System.Collections.Generic.IEnumerable<Text> Texts(Transform t)
     {
-        Text text = t.gameObject.GetComponents<Text>().FirstOrDefault();
+        Text text = t.GetComponent<Text>();
         if (text != null) yield return text;
         for (int i = 0; i < t.childCount; i++)
         {

@@ -277,15 +277,14 @@ namespace UnityEngine
                 copy = CloneObject(source, null, map, pairs);
                 copy.name = source.name + "(Clone)";
                 foreach (var pair in pairs) CopyFields(pair.Key, pair.Value, pair.Key.GetType(), typeof(Component), map);
+                copy.transform.SetParent(parent, false);
                 if (worldSpace)
                 {
-                    copy.transform.SetParent(parent, false);
                     copy.transform.position = position;
                     copy.transform.rotation = rotation;
                 }
                 else
                 {
-                    copy.transform.SetParent(parent, false);
                     copy.transform.localPosition = position;
                     copy.transform.localRotation = rotation;
                 }

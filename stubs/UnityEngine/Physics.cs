@@ -126,7 +126,7 @@ namespace UnityEngine
             return Colliders(layerMask).Where(c =>
             {
                 Bounds b = c.bounds;
-                Vector3 closest = new Vector3(Mathf.Clamp(position.x, b.min.x, b.max.x), Mathf.Clamp(position.y, b.min.y, b.max.y), Mathf.Clamp(position.z, b.min.z, b.max.z));
+                Vector3 closest = Vector3.From(System.Numerics.Vector3.Clamp(position.Numeric, b.min.Numeric, b.max.Numeric));
                 return (closest - position).sqrMagnitude <= radius * radius;
             }).ToArray();
         }
@@ -170,9 +170,8 @@ namespace UnityEngine
                 else
                 {
                     Bounds x = a.bounds, y = b.bounds;
-                    Vector3 lo = new Vector3(System.Math.Max(x.min.x, y.min.x), System.Math.Max(x.min.y, y.min.y), System.Math.Max(x.min.z, y.min.z));
-                    Vector3 hi = new Vector3(System.Math.Min(x.max.x, y.max.x), System.Math.Min(x.max.y, y.max.y), System.Math.Min(x.max.z, y.max.z));
-                    ContactPoint[] contacts = { new ContactPoint { point = (lo + hi) * 0.5f } };
+                    System.Numerics.Vector3 lo = System.Numerics.Vector3.Max(x.min.Numeric, y.min.Numeric), hi = System.Numerics.Vector3.Min(x.max.Numeric, y.max.Numeric);
+                    ContactPoint[] contacts = { new ContactPoint { point = Vector3.From((lo + hi) * 0.5f) } };
                     a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b, contacts = contacts });
                     b.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a, contacts = contacts });
                 }
