@@ -95,11 +95,11 @@ public static class Scenes
         return Obj(name, prefabs.transform, types.Append(typeof(ParticleSystem)).ToArray());
     }
 
-    static GameObject Bullet(string name, bool collider, Action<ProjectileBullet> setup)
+    static GameObject Bullet(string name, Action<ProjectileBullet> setup)
     {
         GameObject go = Obj(name, prefabs.transform, typeof(Rigidbody), typeof(AudioSource), typeof(ProjectileBullet));
         go.GetComponent<Rigidbody>().useGravity = false;
-        if (collider) go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);
+        go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);
         setup(go.GetComponent<ProjectileBullet>());
         return go;
     }
@@ -123,11 +123,11 @@ public static class Scenes
         Spark = Pooled("Spark");
         Explosion = Pooled("Explosion", typeof(particleColorChanger));
         Explosion.GetComponent<particleColorChanger>().colorChangeList = new[] { new particleColorChanger.colorChange { Name = "Fire", colored_ParticleSystem = new[] { Explosion.GetComponent<ParticleSystem>() }, customer_Gradient = new Gradient() } };
-        Arrow = Bullet("Arrow", true, b => { });
-        Rock = Bullet("Rock", true, b => { b.isExplosive = true; b.ExplosionEffect = Explosion; b.ExplosionRadius = 4; });
-        Caster = Bullet("Caster", true, b => b.type = ProjectileBullet.BulletType.Caster);
-        Ray = Bullet("Ray", false, b => b.gameObject.AddComponent<rayshoot>().Trail = b.gameObject.AddComponent<LineRenderer>());
-        Ray.GetComponent<Rigidbody>().isKinematic = true;
+        Arrow = Bullet("Arrow", b => { });
+        Rock = Bullet("Rock", b => { b.isExplosive = true; b.ExplosionEffect = Explosion; b.ExplosionRadius = 4; });
+        Caster = Bullet("Caster", b => b.type = ProjectileBullet.BulletType.Caster);
+        Ray = Obj("Ray", prefabs.transform, typeof(LineRenderer), typeof(rayshoot));
+        Ray.GetComponent<rayshoot>().Trail = Ray.GetComponent<LineRenderer>();
 
         UnitButton = Ui("Unit", prefabs.transform, typeof(Image), typeof(Button), typeof(ShowImageOnButtons));
         ShowImageOnButtons show = UnitButton.GetComponent<ShowImageOnButtons>();

@@ -56,8 +56,9 @@ public class GameMetaDemo : MonoBehaviour
 	public void GetSpecificCharacterMeta(int CharID)
 	{
 		// This always asks for upgrade level 1, the second entry. GetCharacterMeta returns null
-		// when charID is out of range or the character has fewer than two levels.
+		// when charID is out of range or the character has fewer than two levels, and then nothing
+		// is logged.
 		CharacterMeta MyMeta = GameMeta.GetCharacterMeta(CharID, 1);
-		Debug.Log(MyMeta.CharacterName);
+		if (MyMeta != null) Debug.Log(MyMeta.CharacterName);
 	}
 }

@@ -31,6 +31,7 @@ public class NPCBehaviour : MonoBehaviour
 	public float MinAttackDelay = 2;
 	public float MaxAttackDelay = 5;
 	public int MaxAttackers = 3;
+	private float BaseAttackRange;
 
     public int CharacterId = 0;
     public int UpgradeId = 0;
@@ -180,6 +181,7 @@ public class NPCBehaviour : MonoBehaviour
 		
 		//Identity
 		ID = GetInstanceID();
+		BaseAttackRange = AttackRange;
 
 		//Destroy Levels that not player's GameObject
 		for (int i = 0; i < Levels.Length; i++)
@@ -279,11 +281,12 @@ public class NPCBehaviour : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only tanks change anything here. A melee target shrinks AttackRange to 10, which is squared,
-	/// so about 3.16 units.
+	/// Each new target starts from the unit's own AttackRange. Only tanks change anything here. A
+	/// melee target shrinks AttackRange to 10, which is squared, so about 3.16 units.
 	/// </summary>
 	public void EraFilter()
 	{
+		AttackRange = BaseAttackRange;
 		switch(TargetAI_B.Era)
 		{
 			case NPCEra.Backline	:
@@ -564,6 +567,7 @@ public class NPCBehaviour : MonoBehaviour
 			{
 				NPCAttackers.RemoveAt(i);
 				CurrentAttackers--;
+				i--;
 			}
 		}
 	}

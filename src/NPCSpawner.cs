@@ -152,13 +152,13 @@ public class NPCSpawner : MonoBehaviour
                         if (hit.collider.gameObject.layer == 10)
                         {
                             countA--;
-                            UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+                            UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(hit.transform.gameObject.GetComponent<NPCBehaviour>().CharacterId, hit.transform.gameObject.GetComponent<NPCBehaviour>().UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
                             hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
                         }
                         else if (hit.collider.gameObject.layer == 11)
                         {
                             countB--;
-                            UpdateGUI(TeamB_Price, TeamB_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+                            UpdateGUI(TeamB_Price, TeamB_Members, GameMeta.GetCharacterMeta(hit.transform.gameObject.GetComponent<NPCBehaviour>().CharacterId, hit.transform.gameObject.GetComponent<NPCBehaviour>().UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
                             hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
                         }
                     }
@@ -167,9 +167,8 @@ public class NPCSpawner : MonoBehaviour
                         if (hit.collider.gameObject.layer == 10)
                         {
                             countA--;
-                            // Outside sandbox removal refunds the cost. The cost used is that of
-                            // the currently selected prefab, not the removed unit.
-                            UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
+                            // Outside sandbox removal refunds the removed unit's cost.
+                            UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(hit.transform.gameObject.GetComponent<NPCBehaviour>().CharacterId, hit.transform.gameObject.GetComponent<NPCBehaviour>().UpgradeId), UpdateGUIType.Increment, GameManager.Instance.Sandbox);
                             hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
                         }
                     }
@@ -183,6 +182,7 @@ public class NPCSpawner : MonoBehaviour
         Character.name = GameManager.Instance.MetaOfPlayer.CharacterName;
         TempNPCBehaviour.Health = GameManager.Instance.MetaOfPlayer.CharacterAttributes.Health;
         TempNPCBehaviour.Damage = GameManager.Instance.MetaOfPlayer.CharacterAttributes.Damage;
+        TempNPCBehaviour.UpgradeId = GameManager.Instance.UpgradeId;
 
         NPCMovement TempMovement = Character.GetComponent<NPCMovement>();
         TempMovement.MoveSpeed = GameManager.Instance.MetaOfPlayer.CharacterAttributes.Speed;

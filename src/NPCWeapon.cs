@@ -117,7 +117,7 @@ public class NPCWeapon : MonoBehaviour
 
 		Transform projectile = PoolManager.Pools["Projectiles"].Spawn(BulletPrefab, ProjectileOrigin.position, ProjectileOrigin.rotation);
 		// Ray-style projectiles deal damage as soon as they fire and return to the pool after 0.5
-		// s.
+		// s; they are not bullets.
 		if(projectile.GetComponent<rayshoot>() != null)
 		{
 			projectile.GetComponent<rayshoot>().AimPoint = NPC_Main.TargetAI_T.position;
@@ -125,6 +125,7 @@ public class NPCWeapon : MonoBehaviour
 			projectile.GetComponent<rayshoot>().DrawRay();
 			NPC_Main.TargetAI_B.ReceiveDamage(NPC_Main.Damage);
         	PoolManager.Pools["Projectiles"].Despawn(projectile, 0.5f);
+			return;
 		}
 
 		TempBullet = projectile.gameObject.GetComponent<ProjectileBullet>();

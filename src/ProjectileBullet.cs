@@ -45,9 +45,8 @@ public class ProjectileBullet : MonoBehaviour
     {
         Audio.PlayOneShot(FireSound);
     }
-    void Start() {
-        // Start runs only once per pooled object, so this timed despawn applies to the first use
-        // only.
+    void OnSpawned() {
+        // Runs on every pool spawn, so each caster shot has its timed despawn.
         if (type == BulletType.Caster) {
             DespawnObject(DestroyTime + 3f);
         }
@@ -106,10 +105,11 @@ public class ProjectileBullet : MonoBehaviour
             particle = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(ExplosionEffect,Col.contacts[0].point,Quaternion.identity);
 
             CameraMovement.Instance.CameraShake();
-            Exploded = true;
             ActivateExplosion();
-            // Called directly to clear velocity and queue the effect's despawn in 0.5 seconds.
+            // Called directly to clear velocity and queue the effect's despawn in 0.5 seconds;
+            // Exploded is set after it, so it holds until the pool despawns the shot.
             OnDespawned();
+            Exploded = true;
             LayerIndex = LayerMask.NameToLayer(CollisionMask);
         }
        DespawnObject(DestroyTime);
@@ -128,6 +128,7 @@ public class ProjectileBullet : MonoBehaviour
         Exploded = false;
         if (particle != null) {
             PathologicalGames.PoolManager.Pools["Projectiles"].Despawn(particle, 0.5f);
+            particle = null;
         }
     }
 }

@@ -21,9 +21,7 @@ public class MetaAndSaveTests : Play
         SaveData.Instance.CharacterIDs[4].UpgradeID = 2;
         Assert.Equal("True\nFalse\nFalse\n", Run("send GameMetaDemo IsUpgradeAvailable 3", "send GameMetaDemo IsUpgradeAvailable 4", "send GameMetaDemo IsUpgradeAvailable 29").Replace("\r", ""));
         Assert.Equal("Berserker", Run("send GameMetaDemo GetSpecificCharacterMeta 5").Trim());
-        string failed = Run("send GameMetaDemo GetSpecificCharacterMeta 40", "send GameMetaDemo GetSpecificCharacterMeta 0");
-        Assert.StartsWith("NullReferenceException", failed);
-        Assert.EndsWith("Swordsman", failed.Trim());
+        Assert.Equal("Swordsman", Run("send GameMetaDemo GetSpecificCharacterMeta 40", "send GameMetaDemo GetSpecificCharacterMeta 0").Trim());
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public class PlacementTests : Play
         Run("press AddRemove");
         Assert.Equal("Place", Get<Image>("AddRemove").sprite.name);
         Run("click 20 0", "wait 0.1");
-        Assert.Equal(new[] { left.ToString(), "2/3" }, Labels("TeamA"));
+        Assert.Equal(new[] { (left - Price(0) + Price(4)).ToString(), "2/3" }, Labels("TeamA"));
         Assert.Equal(0, Count("Knight"));
         Assert.DoesNotContain(NPCManager.Instance.TeamA_NPC, n => n.AI.name == "Knight");
         Assert.Equal(2, NPCManager.Instance.TeamACount);
@@ -73,7 +73,7 @@ public class PlacementTests : Play
 
         Run("press AddRemove", "click -20 0", "click 20 0", "wait 0.1");
         int dragon = Price(29);
-        Assert.Equal(new[] { (Price(0) + dragon - dragon).ToString(), "1/5", (2 * Price(0) + 3 * dragon - dragon).ToString(), "4/5" }, Labels("TeamA").Concat(Labels("TeamB")));
+        Assert.Equal(new[] { dragon.ToString(), "1/5", (Price(0) + 3 * dragon).ToString(), "4/5" }, Labels("TeamA").Concat(Labels("TeamB")));
         Assert.Equal(4, NPCManager.Instance.TeamBCount);
         Assert.Equal(1, NPCManager.Instance.TeamACount);
     }

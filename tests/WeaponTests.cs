@@ -31,7 +31,7 @@ public class WeaponTests : Play
     }
 
     [Fact]
-    public void RockExplodesOnGroundShakesCameraAndHurtsEnemiesWithinRadiusOnly()
+    public void RockExplodesOnceOnGroundShakesCameraAndHurtsEnemiesWithinRadiusOnly()
     {
         Run("scene sandbox");
         NPCBehaviour friend = Place("Melee", 1, 12), near = Place("Melee", 1, -15), side = Place("Melee", 1, -17, 3), far = Place("Melee", 1, -22);
@@ -48,6 +48,9 @@ public class WeaponTests : Play
         Assert.True(Until(() => Count("Explosion(Clone)") == 1, 1));
         Assert.True(CameraMovement.Instance.shaketrue);
         Assert.Equal(new float[] { 100, 53, 53, 100 }, new[] { friend, near, side, far }.Select(n => n.Health));
+        PoolManager.Pools["Projectiles"].Spawn(Scenes.Arrow, rock.position, Quaternion.identity);
+        Run("wait 0.1");
+        Assert.Equal(new float[] { 53, 53 }, new[] { near, side }.Select(n => n.Health));
     }
 
     [Fact]
