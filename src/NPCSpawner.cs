@@ -147,18 +147,20 @@ public class NPCSpawner : MonoBehaviour
                 }
                 else if (Input.GetMouseButton(0) && CanAdd == false)
                 {
+                    // The unit clicked on, if any: its own price is given back or taken off.
+                    NPCBehaviour Removed = hit.transform.gameObject.GetComponent<NPCBehaviour>();
                     if (GameManager.Instance.Sandbox)
                     {
                         if (hit.collider.gameObject.layer == 10)
                         {
                             countA--;
-                            UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(hit.transform.gameObject.GetComponent<NPCBehaviour>().CharacterId, hit.transform.gameObject.GetComponent<NPCBehaviour>().UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+                            UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(Removed.CharacterId, Removed.UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
                             hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
                         }
                         else if (hit.collider.gameObject.layer == 11)
                         {
                             countB--;
-                            UpdateGUI(TeamB_Price, TeamB_Members, GameMeta.GetCharacterMeta(hit.transform.gameObject.GetComponent<NPCBehaviour>().CharacterId, hit.transform.gameObject.GetComponent<NPCBehaviour>().UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+                            UpdateGUI(TeamB_Price, TeamB_Members, GameMeta.GetCharacterMeta(Removed.CharacterId, Removed.UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
                             hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
                         }
                     }
@@ -168,7 +170,7 @@ public class NPCSpawner : MonoBehaviour
                         {
                             countA--;
                             // Outside sandbox removal refunds the removed unit's cost.
-                            UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(hit.transform.gameObject.GetComponent<NPCBehaviour>().CharacterId, hit.transform.gameObject.GetComponent<NPCBehaviour>().UpgradeId), UpdateGUIType.Increment, GameManager.Instance.Sandbox);
+                            UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(Removed.CharacterId, Removed.UpgradeId), UpdateGUIType.Increment, GameManager.Instance.Sandbox);
                             hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
                         }
                     }
