@@ -10,8 +10,8 @@ private List<int> indices;
 private ClassContainer Container;
 public ShowSpecificationOfArmyMan specification;
 public GameObject Locked;
-private int b;
-private int c;
+private int characterId;
+private int upgradeId;
 
 	// Use this for initialization
 	void Start () {
@@ -28,21 +28,21 @@ private int c;
              if(AllPanels[j].type!= CharacterTypes.Epic)
              {
               // Regular types read the saved character and upgrade level at that meta position.
-              b = SaveData.Instance.CharacterIDs[indices[i]].CharacterID;
-              c = SaveData.Instance.CharacterIDs[indices[i]].UpgradeID;
+              characterId = SaveData.Instance.CharacterIDs[indices[i]].CharacterID;
+              upgradeId = SaveData.Instance.CharacterIDs[indices[i]].UpgradeID;
               // The icon path is Army/<id>/Icon/<id>; for example, id 5 loads Army/5/Icon/5.
-              Objs[i].GetComponent<ShowImageOnButtons>().picture = Resources.Load<Sprite>("Army/"+ b+"/Icon/"+b);
-              Objs[i].GetComponent<ShowImageOnButtons>().characterId = b;
-              Objs[i].GetComponent<ShowImageOnButtons>().UpgradeId = c;
+              Objs[i].GetComponent<ShowImageOnButtons>().picture = Resources.Load<Sprite>("Army/"+ characterId+"/Icon/"+characterId);
+              Objs[i].GetComponent<ShowImageOnButtons>().characterId = characterId;
+              Objs[i].GetComponent<ShowImageOnButtons>().UpgradeId = upgradeId;
               Objs[i].GetComponent<ShowImageOnButtons>().specification = specification;
              }
              else
              {
               // Epic buttons match EpicCharacters by button order, not meta position, always at
               // upgrade 0. x keeps that order for unlock checks.
-              b = SaveData.Instance.EpicCharacters[i].CharacterID;
-              Objs[i].GetComponent<ShowImageOnButtons>().picture = Resources.Load<Sprite>("Army/"+ b+"/Icon/"+b);
-              Objs[i].GetComponent<ShowImageOnButtons>().characterId = b;
+              characterId = SaveData.Instance.EpicCharacters[i].CharacterID;
+              Objs[i].GetComponent<ShowImageOnButtons>().picture = Resources.Load<Sprite>("Army/"+ characterId+"/Icon/"+characterId);
+              Objs[i].GetComponent<ShowImageOnButtons>().characterId = characterId;
               Objs[i].GetComponent<ShowImageOnButtons>().UpgradeId = 0;
               Objs[i].GetComponent<ShowImageOnButtons>().x = i;
               Objs[i].GetComponent<ShowImageOnButtons>().specification = specification;

@@ -13,9 +13,9 @@ public ShowSpecificationOfArmyMan specification;
   for (int i = 0; i < ClassButtons.Count; i++){
             // Copied to locals so each listener captures its own pair rather than the loop
             // variable.
-            int tmp = SaveData.Instance.CharacterIDs[i].CharacterID;
-            int tmp2 = SaveData.Instance.CharacterIDs[i].UpgradeID;
-   ClassButtons[i].onClick.AddListener(()=> specification.ShowSpecification(tmp,tmp2));
+            int characterId = SaveData.Instance.CharacterIDs[i].CharacterID;
+            int upgradeId = SaveData.Instance.CharacterIDs[i].UpgradeID;
+   ClassButtons[i].onClick.AddListener(()=> specification.ShowSpecification(characterId,upgradeId));
             
   }
  }

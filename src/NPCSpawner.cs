@@ -87,8 +87,8 @@ public class NPCSpawner : MonoBehaviour
         if (!GameManager.Instance.BattleStarted)
         {
             RaycastHit hit;
-            Ray Ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            if (Physics.Raycast(Ray, out hit, Mathf.Infinity, Mask))
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            if (Physics.Raycast(ray, out hit, Mathf.Infinity, Mask))
             {
                 if (Input.GetMouseButton(0) && CanAdd)
                 {

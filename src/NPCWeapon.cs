@@ -25,7 +25,7 @@ public class NPCWeapon : MonoBehaviour
 
 	private NPCBehaviour	NPC_Main;
 	private ProjectileBullet TempBullet;
-	private int LayerIndex;
+	private int TargetLayerMask;
     private AudioSource Audio;
 
     private Quaternion rotation;
@@ -54,7 +54,7 @@ public class NPCWeapon : MonoBehaviour
 			case NPCWeapons.PROJECTILE	:
 				DamageAmount = NPC_Main.Damage;
 				// This mask has only the target layer's bit set, so layer 11 gives 2048.
-				LayerIndex = 1 << LayerMask.NameToLayer(TargetMask);
+				TargetLayerMask = 1 << LayerMask.NameToLayer(TargetMask);
 				break;
 		}
 
@@ -163,11 +163,11 @@ public class NPCWeapon : MonoBehaviour
 
 	private void TargetOffset()
 	{
-		Vector3 p1 = NPC_Main.TargetAI_T.position - ProjectileOrigin.position;
+		Vector3 targetDirection = NPC_Main.TargetAI_T.position - ProjectileOrigin.position;
 		
 		// Aim is lifted by OriginOffset × squared distance / 15, so an offset of 1 at squared
 		// distance 150 raises it 10 units. It runs after the shot, so it affects the next one.
-		rotation = Quaternion.LookRotation(p1 + new Vector3(0, (OriginOffset * (NPC_Main.distanceToTarget / 15)), 0));
+		rotation = Quaternion.LookRotation(targetDirection + new Vector3(0, (OriginOffset * (NPC_Main.distanceToTarget / 15)), 0));
 		ProjectileOrigin.rotation = Quaternion.Slerp(ProjectileOrigin.rotation, rotation, Time.deltaTime * 250);
 	}
 }

@@ -33,15 +33,15 @@ public class UpgradeCharacters : MonoBehaviour
                   { 
                         // Info[i - 1] is the previous row only when Info and ClassButtons start
                         // empty. SetListener relies on the same indexing.
-                        GameObject tmpObj = Instantiate(Prefab, new Vector3(Info[i - 1].transform.position.x, Info[i - 1].transform.position.y, Info[i- 1].transform.position.z), Quaternion.identity, parent);
-                        ClassButtons.Add(tmpObj.GetComponentInChildren<Button>());
-                        Info.Add(tmpObj.GetComponent<UpgradeInfo>());
+                        GameObject row = Instantiate(Prefab, new Vector3(Info[i - 1].transform.position.x, Info[i - 1].transform.position.y, Info[i- 1].transform.position.z), Quaternion.identity, parent);
+                        ClassButtons.Add(row.GetComponentInChildren<Button>());
+                        Info.Add(row.GetComponent<UpgradeInfo>());
                   }
                   else
                   {
-                        GameObject tmpObj = Instantiate(Prefab, parent);
-                        ClassButtons.Add(tmpObj.GetComponentInChildren<Button>());
-                        Info.Add(tmpObj.GetComponent<UpgradeInfo>());
+                        GameObject row = Instantiate(Prefab, parent);
+                        ClassButtons.Add(row.GetComponentInChildren<Button>());
+                        Info.Add(row.GetComponent<UpgradeInfo>());
                   }
             }
             GemsText.text = SaveData.Instance.Gems.ToString();
@@ -55,23 +55,23 @@ public class UpgradeCharacters : MonoBehaviour
             for (int i = 0; i < ClassButtons.Count; i++)
             {
                   // Copied to locals so each listener captures its own values.
-                  int tmp = SaveData.Instance.CharacterIDs[i].CharacterID;
-                  int tmp2 = SaveData.Instance.CharacterIDs[i].UpgradeID;
-                  if (GameMeta.IsUpgradeAvailable(tmp))
+                  int characterId = SaveData.Instance.CharacterIDs[i].CharacterID;
+                  int upgradeId = SaveData.Instance.CharacterIDs[i].UpgradeID;
+                  if (GameMeta.IsUpgradeAvailable(characterId))
                   {
-                        Button tmpBtn = ClassButtons[i];
+                        Button button = ClassButtons[i];
                         // Shows the gems price of the next level; for example, a unit at level 2
                         // shows level 3's price.
-                        ClassButtons[i].GetComponentInChildren<Text>().text = (GameMeta.GetCharacterMeta(tmp, tmp2 + 1).CharacterAttributes.GemsPrice).ToString();
-                        ClassButtons[i].onClick.AddListener(() => upgrade.Upgrade(tmp, tmp2, GemsText, tmpBtn));
+                        ClassButtons[i].GetComponentInChildren<Text>().text = (GameMeta.GetCharacterMeta(characterId, upgradeId + 1).CharacterAttributes.GemsPrice).ToString();
+                        ClassButtons[i].onClick.AddListener(() => upgrade.Upgrade(characterId, upgradeId, GemsText, button));
                   }
                   else
                   {
                         ClassButtons[i].interactable = false;
                         ClassButtons[i].GetComponentInChildren<Text>().text = "MAX";
                   }
-                  Info[i].characterId = tmp;
-                  Info[i].upgradeid = tmp2;
+                  Info[i].characterId = characterId;
+                  Info[i].upgradeid = upgradeId;
                   
             }
       }

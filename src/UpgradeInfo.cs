@@ -16,11 +16,11 @@ public class UpgradeInfo : MonoBehaviour
     {
 
         // characterId and upgradeid are read only here at Start, so they must be set before then.
-        CharacterMeta prev = GameMeta.GetCharacterMeta(characterId, upgradeid);
-		TroopName.text = prev.CharacterName;
-		Health.text = prev.CharacterAttributes.Health.ToString();
-		Damage.text = prev.CharacterAttributes.Damage.ToString();            
-		Speed.text = prev.CharacterAttributes.Speed.ToString();   
+        CharacterMeta meta = GameMeta.GetCharacterMeta(characterId, upgradeid);
+		TroopName.text = meta.CharacterName;
+		Health.text = meta.CharacterAttributes.Health.ToString();
+		Damage.text = meta.CharacterAttributes.Damage.ToString();            
+		Speed.text = meta.CharacterAttributes.Speed.ToString();   
 		Icon.sprite = Resources.Load<Sprite>("Army/"+characterId+"/Icon/"+characterId);
     }
       /// <summary>
@@ -28,10 +28,10 @@ public class UpgradeInfo : MonoBehaviour
       /// </summary>
       public void UpdateData()
       {
-            CharacterMeta prev = GameMeta.GetCharacterMeta(characterId, upgradeid);
-            Health.text = prev.CharacterAttributes.Health.ToString();
-		Damage.text = prev.CharacterAttributes.Damage.ToString();            
-		Speed.text = prev.CharacterAttributes.Speed.ToString(); 
+            CharacterMeta meta = GameMeta.GetCharacterMeta(characterId, upgradeid);
+            Health.text = meta.CharacterAttributes.Health.ToString();
+		Damage.text = meta.CharacterAttributes.Damage.ToString();            
+		Speed.text = meta.CharacterAttributes.Speed.ToString(); 
             Icon.sprite = Resources.Load<Sprite>("Army/"+characterId+"/Icon/"+characterId);
 
       }

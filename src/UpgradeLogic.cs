@@ -25,16 +25,16 @@ public class UpgradeLogic : MonoBehaviour
                           UpgradeCharacters.Instance.Info[i].upgradeid = upgradeid + 1;
                           UpgradeCharacters.Instance.Info[i].UpdateData();
                   // The button clicked right now receives the new listener.
-                  Button tmptrue = EventSystem.current.currentSelectedGameObject.GetComponent<Button>();
+                  Button clickedButton = EventSystem.current.currentSelectedGameObject.GetComponent<Button>();
                           // The price label moves on to the level after next only if that level
                           // exists.
                           if (GameMeta.GetCharacterMeta(characterId, upgradeid + 2) != null)
                           {
-                                tmptrue.GetComponentInChildren<Text>().text = (GameMeta.GetCharacterMeta(characterId, upgradeid + 2).CharacterAttributes.GemsPrice).ToString();
+                                clickedButton.GetComponentInChildren<Text>().text = (GameMeta.GetCharacterMeta(characterId, upgradeid + 2).CharacterAttributes.GemsPrice).ToString();
                           }
 				// Drops the old listener, which still holds the previous level.
-				tmptrue.onClick.RemoveAllListeners();
-				AddListener(tmptrue, characterId, upgradeid + 1,Gems_Text,btn);
+				clickedButton.onClick.RemoveAllListeners();
+				AddListener(clickedButton, characterId, upgradeid + 1,Gems_Text,btn);
 			}
               }
              // Uses the level passed in, so this is the price of the level just bought.
@@ -51,9 +51,9 @@ public class UpgradeLogic : MonoBehaviour
      // Saves on every call, even when there were not enough gems.
      GSF_SaveLoad.SaveProgress();
 	}
-      void AddListener(Button tmpBtn, int characterId, int upgradeid,Text Gems_Text,Button btn)
+      void AddListener(Button clickedButton, int characterId, int upgradeid,Text Gems_Text,Button btn)
       {
-            tmpBtn.onClick.AddListener(() => Upgrade(characterId, upgradeid,Gems_Text,btn));
+            clickedButton.onClick.AddListener(() => Upgrade(characterId, upgradeid,Gems_Text,btn));
             
       }
 }
