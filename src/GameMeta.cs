@@ -1,15 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 
 public class GameMeta : ScriptableObject 
 {
 	private static GameMeta instance;
 	
 	private const string DatabaseAssetName = "GameMeta";
-	private const string DatabaseAssetPath = "ExternalAssets/GameMetaSystem/Resources";
-	private const string DatabaseAssetBackupPath = "ExternalAssets/GameMetaSystem/Backup";
-	private const string DatabaseAssetExtension = ".asset";
 
 	/// <summary>
 	/// Lets store all metadata in this list.
@@ -29,11 +25,6 @@ public class GameMeta : ScriptableObject
 				if(instance == null) 
 				{
 	                instance = ScriptableObject.CreateInstance<GameMeta>();
-	                string properPath = Path.Combine(Application.dataPath, DatabaseAssetPath);
-	                if (!Directory.Exists(properPath)) 
-	                {
-	                }
-	                string fullPath = Path.Combine(Path.Combine("Assets", DatabaseAssetPath), DatabaseAssetName + DatabaseAssetExtension);
 	            }
 	        }
 	        return instance;
@@ -119,16 +110,12 @@ public class GameMeta : ScriptableObject
 
 	public static void AddCharacterToSaveData(int charID)
 	{
-		CharacterIdentification tmpCharID = new CharacterIdentification(charID, 0);
-		SaveData.Instance.CharacterIDs.Add(tmpCharID);
-		tmpCharID = null;
+		SaveData.Instance.CharacterIDs.Add(new CharacterIdentification(charID, 0));
 	}
 
 	public static void AddEpicCharacterToSaveData(int charID)
 	{
-		EpicCharacterInfo tmpCharID = new EpicCharacterInfo(charID, false);
-		SaveData.Instance.EpicCharacters.Add(tmpCharID);
-		tmpCharID = null;
+		SaveData.Instance.EpicCharacters.Add(new EpicCharacterInfo(charID, false));
 	}
 
 	#endregion

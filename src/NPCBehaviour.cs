@@ -516,7 +516,7 @@ public class NPCBehaviour : MonoBehaviour
 			TargetAI_T = NPCManager.Instance.FindNearestNPC(Team, Self, this, true);
 		}
 
-		return TargetAI_T != null ? true : false;
+		return TargetAI_T != null;
 	}
 	
 	public void AssignAttacker(Transform Attacker_Transform, NPCBehaviour Attacker_Behaviour)

@@ -324,7 +324,7 @@ public class NPCManager : MonoBehaviour
                 ActivateActionCam(trans.transform);
                 StartCoroutine(FadeActive(BattleCompleted, 1f));
                 #region Display HUD Complete
-                if (true) {
+                {
                     CompleteGameTotalTeamA.text = TeamATotal.ToString();
                     // Kills by A equal B's losses: for example TeamBTotal 5 with TeamBCount 0
                     // shows 5.
@@ -351,7 +351,7 @@ public class NPCManager : MonoBehaviour
                 }
                 StartCoroutine(FadeActive(BattleCompleted, 1f));
                 #region Display HUD Complete
-                if (true) {
+                {
                     CompleteGameTotalTeamA.text = TeamATotal.ToString();
                     CompleteGameKilledTeamA.text = (TeamBTotal - TeamBCount).ToString();
                     CompleteGameDeadTeamA.text = (TeamATotal - TeamACount).ToString();
@@ -371,7 +371,7 @@ public class NPCManager : MonoBehaviour
                 }
                 StartCoroutine(FadeActive(BattleLoose, 1f));
                 #region Display HUD Fail
-                if (true) {
+                {
                     FailGameTotalTeamA.text = TeamATotal.ToString();
                     FailGameKilledTeamA.text = (TeamBTotal - TeamBCount).ToString();
                     FailGameDeadTeamA.text = (TeamATotal - TeamACount).ToString();

@@ -111,7 +111,7 @@ public class NPCSpawner : MonoBehaviour
                                     return;
                                 // The price label doubles as the remaining budget and is parsed
                                 // back from text each time; non-numeric text throws.
-                                if (int.Parse(TeamA_Price.text.ToString()) <= 0 || int.Parse(TeamA_Price.text.ToString()) < GameManager.Instance.PriceOfObjectToInstantiate)
+                                if (int.Parse(TeamA_Price.text) <= 0 || int.Parse(TeamA_Price.text) < GameManager.Instance.PriceOfObjectToInstantiate)
                                     return;
                             }
                             #endregion
@@ -208,10 +208,10 @@ public class NPCSpawner : MonoBehaviour
     /// </summary>
     void UpdateGUI(Text Price, Text TeamMembers, CharacterMeta MetaOfPlayer, UpdateGUIType GUIType, bool SandboxMode)
     {
-        string[] text = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] text = Regex.Split(TeamMembers.text, @"\D+");
         int Members = int.Parse(text[1]);
         int CurrentMembers = int.Parse(text[0]);
-        int CoinsPrice = int.Parse(Price.text.ToString());
+        int CoinsPrice = int.Parse(Price.text);
         if (SandboxMode)
         {
             if (GUIType == UpdateGUIType.Increment)
@@ -246,10 +246,10 @@ public class NPCSpawner : MonoBehaviour
     /// </summary>
     void UpdateGUI(Text Price, Text TeamMembers, Team team)
     {
-        string[] text = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] text = Regex.Split(TeamMembers.text, @"\D+");
         int Members = int.Parse(text[1]);
         int CurrentMembers = int.Parse(text[0]);
-        int CoinsPrice = int.Parse(Price.text.ToString());
+        int CoinsPrice = int.Parse(Price.text);
 
         if (GameManager.Instance.Sandbox)
         {
@@ -269,10 +269,10 @@ public class NPCSpawner : MonoBehaviour
     /// </summary>
     void UpdateGUI(Text Price, Text TeamMembers, int totalAmount, int totalTeam)
     {
-        string[] text = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] text = Regex.Split(TeamMembers.text, @"\D+");
         int Members = int.Parse(text[1]);
         int CurrentMembers = int.Parse(text[0]);
-        int CoinsPrice = int.Parse(Price.text.ToString());
+        int CoinsPrice = int.Parse(Price.text);
 
         Price.text = totalAmount + string.Empty;
         TeamMembers.text = 0 + "/" + totalTeam;

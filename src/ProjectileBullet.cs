@@ -118,7 +118,7 @@ public class ProjectileBullet : MonoBehaviour
 
     void DespawnObject(float Timer)
     {
-        PathologicalGames.PoolManager.Pools["Projectiles"].Despawn(transform.gameObject.transform, Timer);
+        PathologicalGames.PoolManager.Pools["Projectiles"].Despawn(transform, Timer);
     }
 
     void OnDespawned()

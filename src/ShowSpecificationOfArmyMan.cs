@@ -21,7 +21,7 @@ public class ShowSpecificationOfArmyMan : MonoBehaviour {
       
       // The prefab path is Army/<id>/<id>; for example, 12 loads Army/12/12. The "as" cast gives
       // null if the asset is not a GameObject.
-      prefab_to_Instantiate = Resources.Load("Army/"+characterid+"/"+characterid+"")as GameObject;
+      prefab_to_Instantiate = Resources.Load("Army/"+characterid+"/"+characterid)as GameObject;
       GameManager.Instance.Prefab_to_Instantiate = prefab_to_Instantiate;
       GameManager.Instance.MetaOfPlayer = character;
       GameManager.Instance.PriceOfObjectToInstantiate = character.CharacterAttributes.CoinsPrice;

@@ -33,7 +33,7 @@ public class UpgradeCharacters : MonoBehaviour
                   { 
                         // Info[i - 1] is the previous row only when Info and ClassButtons start
                         // empty. SetListener relies on the same indexing.
-                        GameObject row = Instantiate(Prefab, new Vector3(Info[i - 1].transform.position.x, Info[i - 1].transform.position.y, Info[i- 1].transform.position.z), Quaternion.identity, parent);
+                        GameObject row = Instantiate(Prefab, Info[i - 1].transform.position, Quaternion.identity, parent);
                         ClassButtons.Add(row.GetComponentInChildren<Button>());
                         Info.Add(row.GetComponent<UpgradeInfo>());
                   }
